@@ -102,7 +102,7 @@ namespace KiesLogger
             Bitmap startScreenBeforEnd = ScreenCapture.Capture();
             // This is captured before the monitor starts. The fixed name replaces any earlier
             // startScreen.png in the folder.
-            startScreenBeforEnd.Save(string.Format("{0}\\startScreen.png",
+            startScreenBeforEnd.Save(string.Format("{0}/startScreen.png",
                 Path.TempSaveDirectoryPath),
                 System.Drawing.Imaging.ImageFormat.Png);
 
@@ -137,7 +137,7 @@ namespace KiesLogger
             KiesInfoCollector.CopyKiesInfoFilesTo();
 
             Bitmap endScreen = ScreenCapture.Capture();
-            endScreen.Save(string.Format("{0}\\endScreen.png", Path.TempSaveDirectoryPath),
+            endScreen.Save(string.Format("{0}/endScreen.png", Path.TempSaveDirectoryPath),
                 System.Drawing.Imaging.ImageFormat.Png);
 
             // 3. 수집한 로그파일들을 묶는다.
@@ -184,7 +184,7 @@ namespace KiesLogger
                 // share a name.
                 Bitmap screenshot = ScreenCapture.Capture();
                 screenshot.Save(
-                    string.Format("{0}\\screenshot_{1}.png",
+                    string.Format("{0}/screenshot_{1}.png",
                         Path.TempSaveDirectoryPath,
                         DateTime.Now.ToString("yyyyMMdd_hhmmss_")),
                     System.Drawing.Imaging.ImageFormat.Png);
