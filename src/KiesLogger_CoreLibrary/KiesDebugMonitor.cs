@@ -83,6 +83,7 @@ namespace KiesLogger_CoreLibrary
 
         private void MonitorLoop()
         {
+            byte[] text = new byte[BufferSize - 4];
             using (MemoryMappedViewAccessor view = _buffer.CreateViewAccessor(0, BufferSize))
             {
                 _bufferReadyEvent.Set();
@@ -93,7 +94,6 @@ namespace KiesLogger_CoreLibrary
 
                     // 처음 4바이트는 프로세스 ID, 나머지는 0으로 끝나는 ANSI 문자열
                     int processId = view.ReadInt32(0);
-                    byte[] text = new byte[BufferSize - 4];
                     view.ReadArray(4, text, 0, text.Length);
                     int length = Array.IndexOf(text, (byte)0);
                     string message = Encoding.Default.GetString(text, 0, length < 0 ? text.Length : length);
