@@ -8,6 +8,8 @@ namespace KiesLogger
     static class Program
     {
         public static bool IsThisProcessFromKies = false;
+        // A field, so that the mutex lives as long as the program and is not collected while it runs.
+        static System.Threading.Mutex mtx;
         /// <summary>
         /// 해당 응용 프로그램의 주 진입점입니다.
         /// </summary>
@@ -31,7 +33,7 @@ namespace KiesLogger
             {
                 bool bIsSuccess = false;
                 // 이미 실행중인 KiesLogger가 있는지 체크한다.
-                System.Threading.Mutex mtx = new System.Threading.Mutex(true, typeof(Program).Assembly.FullName, out bIsSuccess);
+                mtx = new System.Threading.Mutex(true, typeof(Program).Assembly.FullName, out bIsSuccess);
 
                 // The mutex is named after the assembly's full name, which includes the version,
                 // so only the same build counts as already running.
@@ -54,8 +56,8 @@ namespace KiesLogger
                 }
                 else // 이미 실행중인 KiesLogger가 있다면 종료를 묻는다.
                 {
-                    // bLaunch stays true on this path, so this instance opens its window whichever
-                    // button is chosen.
+                    // Yes closes the running one and this instance opens its window; No leaves the
+                    // running one and this instance ends.
                     if (MessageBox.Show("이미 실행중입니다. 실행중인 Process를 종료할까요?", "KiesLogger", MessageBoxButtons.YesNo) == DialogResult.Yes)
                     {
                         System.Diagnostics.Process[] ps =
@@ -71,6 +73,8 @@ namespace KiesLogger
                         }
                         mtx.Close();
                     }
+                    else
+                        bLaunch = false;
                 }
             }
             
@@ -97,6 +101,7 @@ namespace KiesLogger
             if (stream == null) return null;
             dllData = new byte[stream.Length];
             stream.Read(dllData, 0, dllData.Length);
+            stream.Dispose();
 
             return Assembly.Load(dllData);
           }
