@@ -105,6 +105,7 @@ namespace KiesLogger
             startScreenBeforEnd.Save(string.Format("{0}/startScreen.png",
                 Path.TempSaveDirectoryPath),
                 System.Drawing.Imaging.ImageFormat.Png);
+            startScreenBeforEnd.Dispose();
 
             kiesDebugMonitor = KiesDebugMonitor.GetKiesDebugMonitor();
             kiesDebugMonitor.FilteredProcessList = KiesDebugMonitor.DefaultFilterdProcessList;
@@ -139,12 +140,11 @@ namespace KiesLogger
             Bitmap endScreen = ScreenCapture.Capture();
             endScreen.Save(string.Format("{0}/endScreen.png", Path.TempSaveDirectoryPath),
                 System.Drawing.Imaging.ImageFormat.Png);
+            endScreen.Dispose();
 
             // 3. 수집한 로그파일들을 묶는다.
             SaveFileDialog saveFileDialog = new SaveFileDialog();
-            // "hh" is the 12-hour clock, so 14:05:09 gives the time part "020509", the same as
-            // 02:05:09.
-            saveFileDialog.FileName = DateTime.Now.ToString("yyyyMMdd_hhmmss_");
+            saveFileDialog.FileName = DateTime.Now.ToString("yyyyMMdd_HHmmss_");
             saveFileDialog.Filter += "zip File (.zip)|*.zip";
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
@@ -186,8 +186,9 @@ namespace KiesLogger
                 screenshot.Save(
                     string.Format("{0}/screenshot_{1}.png",
                         Path.TempSaveDirectoryPath,
-                        DateTime.Now.ToString("yyyyMMdd_hhmmss_")),
+                        DateTime.Now.ToString("yyyyMMdd_HHmmss_")),
                     System.Drawing.Imaging.ImageFormat.Png);
+                screenshot.Dispose();
                 MessageBox.Show("Save Picture Complete!!");
         }
     }
