@@ -26,7 +26,7 @@ namespace KiesLogger
             // other application. Such a launch skips the instance check and the running-process
             // check.
             if (cmdLine.Length == 2)
-                IsThisProcessFromKies = cmdLine[1].ToLower().Equals("true") ? true : false;
+                IsThisProcessFromKies = cmdLine[1].ToLower().Equals("true");
             else
                 IsThisProcessFromKies = false;
             if (false == IsThisProcessFromKies)
