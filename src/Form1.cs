@@ -99,13 +99,13 @@ namespace KiesLogger
         private void btnStart_Click(object sender, EventArgs e)
         {
             // 로그수집을 시작하기 전에 시작스크린을 저장한다.
-            Bitmap startScreenBeforEnd = ScreenCapture.Capture();
+            Bitmap startScreen = ScreenCapture.Capture();
             // This is captured before the monitor starts. The fixed name replaces any earlier
             // startScreen.png in the folder.
-            startScreenBeforEnd.Save(string.Format("{0}/startScreen.png",
+            startScreen.Save(string.Format("{0}/startScreen.png",
                 Path.TempSaveDirectoryPath),
                 System.Drawing.Imaging.ImageFormat.Png);
-            startScreenBeforEnd.Dispose();
+            startScreen.Dispose();
 
             kiesDebugMonitor = KiesDebugMonitor.GetKiesDebugMonitor();
             kiesDebugMonitor.FilteredProcessList = KiesDebugMonitor.DefaultFilterdProcessList;
